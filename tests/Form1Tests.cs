@@ -218,8 +218,8 @@ namespace Configurator.Tests
 
 				Set(form, false, "11111111", "00000000", "19200", "0x04D8", "0x00DF");
 				Press(form, "button1");
+				Assert.Equal("Configuration verified", Output(form).Last());
 				Press(form, "btnSetUsing");
-				Assert.Equal("Configuration verified", Output(form)[4]);
 				Assert.Equal("Connected", Status(form));
 			}
 		}
