@@ -20,8 +20,8 @@ namespace HIDClass
 		private static uint nextVID = deviceVID, nextPID = devicePID;
 		private static uint hostVID, hostPID;
 
-		// The configuration in the layout that SetConfig sends: IO directions all inputs, outputs
-		// low, no LEDs or pin options, 19200 baud.
+		// The settings the form shows by default, in the layout that SetConfig sends: IO Config
+		// 11111111, Output Default 00000000, no LEDs or pin options, 19200 baud.
 		private static byte[] config = { SetConfig, 0xFF, 0x00, 0, 0, 0, 0, 0, 0x00, 0x4B, 0x00, 0x00 };
 		private static string manufacturer = "Example Electronics Corp.";
 		private static string product = "MCP2200 USB Serial Port Emulator";
