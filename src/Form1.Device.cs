@@ -87,7 +87,7 @@ namespace Configurator
 			return MCHPHIDClass.WriteReport(report);
 		}
 
-		// The device's configuration report, or null when it does not answer.
+		// The device's configuration report, or null, said in lbProgress, when it does not answer.
 		private byte[] ReadConfiguration()
 		{
 			byte[] report = new byte[ReportLength];
@@ -96,6 +96,7 @@ namespace Configurator
 			{
 				return report;
 			}
+			lbProgress.Items.Add("Read from device failed.  Is it still connected?");
 			return null;
 		}
 
@@ -105,7 +106,6 @@ namespace Configurator
 
 			if (report == null)
 			{
-				lbProgress.Items.Add("Read from device failed.  Is it still connected?");
 				return;
 			}
 			string[] names = { "IO Config", "Output Default", "LED Function", "CTS/RTS", "USBCFG", "Suspend", "UPOL", "Baud Rate" };
@@ -135,7 +135,6 @@ namespace Configurator
 
 			if (report == null)
 			{
-				lbProgress.Items.Add("Read from device failed.  Is it still connected?");
 				return;
 			}
 			// The boxes go first, since checking them clears IO Config positions.
