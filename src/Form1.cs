@@ -778,8 +778,8 @@ namespace Configurator
         /// <summary>
         /// Leading spaces are skipped. With a "0x" or "0X" prefix the rest is read as hex, and each
         /// non-hex character counts as digit 0, so "0x04D8" gives 4*256 + 13*16 + 8 = 1240. Without
-        /// the prefix the text goes to Convert.ToInt16, which throws on non-decimal text or on
-        /// values outside -32768..32767. Empty input returns 0.
+        /// the prefix the text goes to Convert.ToUInt16, which throws on non-decimal text or on
+        /// values outside 0..65535. Empty input returns 0.
         /// </summary>
         private uint StringHexToInt(string S)
         {
@@ -808,7 +808,7 @@ namespace Configurator
                         i++;
                     }
                 }
-                else result = (uint)System.Convert.ToInt16(S);
+                else result = (uint)System.Convert.ToUInt16(S);
             }
             return result;
         }
@@ -840,92 +840,93 @@ namespace Configurator
 
                 // Lines are read in the exact order the save handler writes them. ReadLine returns
                 // null at end of file, so a short file throws on the Substring calls below.
-                StreamReader hexf = File.OpenText(HexFileName);
-                string inline;
+                using (StreamReader hexf = File.OpenText(HexFileName))
+                {
+                    string inline;
 
-                lbUsingVID.Text = hexf.ReadLine();
-                lbUsingPID.Text = hexf.ReadLine();
-                VendorID.Text = hexf.ReadLine();
-                ProductID.Text = hexf.ReadLine();
-                cbBaudRate.SelectedItem = hexf.ReadLine();
-                inline = hexf.ReadLine();
-                // "IO Configuration:" is 17 characters, so the 8 bits start at index 17. "IO
-                // Default:" on the next line is 11 characters. A line shorter than that throws.
-                tbIOConfig.Text = inline.Substring(17, 8);
-                string inline2 = hexf.ReadLine();
-                tbIODefault.Text = inline2.Substring(11, 8);
-                inline = hexf.ReadLine();
-                // An LED line that matches none of the four saved phrases leaves the LED controls
-                // as they were.
-                if (inline == "Toggle TxRx LEDs")
-                {
-                    TxRxLEDs.Checked = true;
-                    rbLEDToggle.Checked = true;
-                    gbBlinkLength.Enabled = false;
-                }
-                else if (inline=="Blink TxRx LEDs fast")
-                {
-                    TxRxLEDs.Checked = true;
-                    rbLEDBlink.Checked = true;
-                    gbBlinkLength.Enabled = true;
-                    rb100mS.Checked = true;
-                }
-                else if (inline=="Blink TxRx LEDs slow")
-                {
-                    TxRxLEDs.Checked = true;
-                    rbLEDBlink.Checked = true;
-                    gbBlinkLength.Enabled = true;
-                    rb200mS.Checked = true;
-                }
-                else if (inline == "No TxRxLEDs")
-                {
-                    TxRxLEDs.Checked = false;
-                    rbLEDBlink.Checked = false;
-                    gbBlinkLength.Enabled = false;
-                    rb100mS.Checked = false;
-                }
+                    lbUsingVID.Text = hexf.ReadLine();
+                    lbUsingPID.Text = hexf.ReadLine();
+                    VendorID.Text = hexf.ReadLine();
+                    ProductID.Text = hexf.ReadLine();
+                    cbBaudRate.SelectedItem = hexf.ReadLine();
+                    inline = hexf.ReadLine();
+                    // "IO Configuration:" is 17 characters, so the 8 bits start at index 17. "IO
+                    // Default:" on the next line is 11 characters. A line shorter than that throws.
+                    tbIOConfig.Text = inline.Substring(17, 8);
+                    string inline2 = hexf.ReadLine();
+                    tbIODefault.Text = inline2.Substring(11, 8);
+                    inline = hexf.ReadLine();
+                    // An LED line that matches none of the four saved phrases leaves the LED controls
+                    // as they were.
+                    if (inline == "Toggle TxRx LEDs")
+                    {
+                        TxRxLEDs.Checked = true;
+                        rbLEDToggle.Checked = true;
+                        gbBlinkLength.Enabled = false;
+                    }
+                    else if (inline=="Blink TxRx LEDs fast")
+                    {
+                        TxRxLEDs.Checked = true;
+                        rbLEDBlink.Checked = true;
+                        gbBlinkLength.Enabled = true;
+                        rb100mS.Checked = true;
+                    }
+                    else if (inline=="Blink TxRx LEDs slow")
+                    {
+                        TxRxLEDs.Checked = true;
+                        rbLEDBlink.Checked = true;
+                        gbBlinkLength.Enabled = true;
+                        rb200mS.Checked = true;
+                    }
+                    else if (inline == "No TxRxLEDs")
+                    {
+                        TxRxLEDs.Checked = false;
+                        rbLEDBlink.Checked = false;
+                        gbBlinkLength.Enabled = false;
+                        rb100mS.Checked = false;
+                    }
 
-                if (hexf.ReadLine() == "Hardware Flow Control")
-                {
-                    HWFlowCtrl.Checked = true;
-                }
-                else
-                {
-                    HWFlowCtrl.Checked = false;
-                }
+                    if (hexf.ReadLine() == "Hardware Flow Control")
+                    {
+                        HWFlowCtrl.Checked = true;
+                    }
+                    else
+                    {
+                        HWFlowCtrl.Checked = false;
+                    }
 
-                // These phrases, spelling included, must match the save handler exactly, or the
-                // box loads unchecked.
-                if (hexf.ReadLine() == "ULOAD pin finction enabled")
-                {
-                    cbULoad.Checked = true;
-                }
-                else
-                {
-                    cbULoad.Checked = false;
-                }
+                    // These phrases, spelling included, must match the save handler exactly, or the
+                    // box loads unchecked.
+                    if (hexf.ReadLine() == "ULOAD pin finction enabled")
+                    {
+                        cbULoad.Checked = true;
+                    }
+                    else
+                    {
+                        cbULoad.Checked = false;
+                    }
 
-                if(hexf.ReadLine() == "SSPND pin finction enabled")
-                {
-                    cbSSPND.Checked = true;
-                }
-                else
-                {
-                    cbSSPND.Checked = false;
-                }
+                    if(hexf.ReadLine() == "SSPND pin finction enabled")
+                    {
+                        cbSSPND.Checked = true;
+                    }
+                    else
+                    {
+                        cbSSPND.Checked = false;
+                    }
 
-                if (hexf.ReadLine() == "UPOL pin finction enabled")
-                {
-                    cbInvert.Checked = true;
-                }
-                else
-                {
-                    cbInvert.Checked = false;
-                }
+                    if (hexf.ReadLine() == "UPOL pin finction enabled")
+                    {
+                        cbInvert.Checked = true;
+                    }
+                    else
+                    {
+                        cbInvert.Checked = false;
+                    }
                 
-                ManufacturerString.Text = hexf.ReadLine();
-                ProductString.Text = hexf.ReadLine();
-                hexf.Close();
+                    ManufacturerString.Text = hexf.ReadLine();
+                    ProductString.Text = hexf.ReadLine();
+                }
             }
 		}
 
@@ -1043,7 +1044,7 @@ namespace Configurator
 
 		private void cbULoad_CheckedChanged(object sender, System.EventArgs e)
 		{
-            if((cbULoad.Checked == true)&& (tbIOConfig.Text.Length> 2))
+            if((cbULoad.Checked == true)&& (tbIOConfig.Text.Length> 6))
             {
                 // This clears position 6, bit 1 under BinToDec, and keeps the rest of the text.
                 tbIOConfig.Text = tbIOConfig.Text.Substring(0,6) + "0" + tbIOConfig.Text.Substring(7);
@@ -1052,7 +1053,7 @@ namespace Configurator
 
 		private void cbSSPND_CheckedChanged(object sender, System.EventArgs e)
 		{
-            if((cbSSPND.Checked == true)&& (tbIOConfig.Text.Length> 2))
+            if((cbSSPND.Checked == true)&& (tbIOConfig.Text.Length> 6))
             {
                 // This clears position 7, bit 0, and drops any characters after it.
                 tbIOConfig.Text = tbIOConfig.Text.Substring(0,7) + "0";

@@ -190,6 +190,13 @@ namespace Configurator.Tests
 				Assert.Equal("00111101", Text(form, "tbIOConfig"));
 				Find<CheckBox>(form, "cbSSPND").Checked = true;
 				Assert.Equal("00111100", Text(form, "tbIOConfig"));
+				// A shorter IO Config has no such positions and stays as typed.
+				Find<CheckBox>(form, "cbULoad").Checked = false;
+				Find<CheckBox>(form, "cbSSPND").Checked = false;
+				Find<TextBox>(form, "tbIOConfig").Text = "10101";
+				Find<CheckBox>(form, "cbULoad").Checked = true;
+				Find<CheckBox>(form, "cbSSPND").Checked = true;
+				Assert.Equal("10101", Text(form, "tbIOConfig"));
 
 				Find<RadioButton>(form, "rbLEDBlink").Checked = true;
 				Assert.True(Find<GroupBox>(form, "gbBlinkLength").Enabled);
