@@ -76,7 +76,7 @@ namespace Configurator
         /// This is static, so it is shared by every Form1. Null means no file has been chosen yet,
         /// and Save then asks for one.
         /// </summary>
-        private static string HexFileName = null;
+        private static string SettingsFileName = null;
 		
 
 		public Form1()
@@ -836,26 +836,26 @@ namespace Configurator
 
             if(this.openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                HexFileName = openFileDialog1.FileName;
+                SettingsFileName = openFileDialog1.FileName;
 
                 // Lines are read in the exact order the save handler writes them. ReadLine returns
                 // null at end of file, so a short file throws on the Substring calls below.
-                using (StreamReader hexf = File.OpenText(HexFileName))
+                using (StreamReader settingsFile = File.OpenText(SettingsFileName))
                 {
                     string inline;
 
-                    lbUsingVID.Text = hexf.ReadLine();
-                    lbUsingPID.Text = hexf.ReadLine();
-                    VendorID.Text = hexf.ReadLine();
-                    ProductID.Text = hexf.ReadLine();
-                    cbBaudRate.SelectedItem = hexf.ReadLine();
-                    inline = hexf.ReadLine();
+                    lbUsingVID.Text = settingsFile.ReadLine();
+                    lbUsingPID.Text = settingsFile.ReadLine();
+                    VendorID.Text = settingsFile.ReadLine();
+                    ProductID.Text = settingsFile.ReadLine();
+                    cbBaudRate.SelectedItem = settingsFile.ReadLine();
+                    inline = settingsFile.ReadLine();
                     // "IO Configuration:" is 17 characters, so the 8 bits start at index 17. "IO
                     // Default:" on the next line is 11 characters. A line shorter than that throws.
                     tbIOConfig.Text = inline.Substring(17, 8);
-                    string inline2 = hexf.ReadLine();
-                    tbIODefault.Text = inline2.Substring(11, 8);
-                    inline = hexf.ReadLine();
+                    inline = settingsFile.ReadLine();
+                    tbIODefault.Text = inline.Substring(11, 8);
+                    inline = settingsFile.ReadLine();
                     // An LED line that matches none of the four saved phrases leaves the LED controls
                     // as they were.
                     if (inline == "Toggle TxRx LEDs")
@@ -886,7 +886,7 @@ namespace Configurator
                         rb100mS.Checked = false;
                     }
 
-                    if (hexf.ReadLine() == "Hardware Flow Control")
+                    if (settingsFile.ReadLine() == "Hardware Flow Control")
                     {
                         HWFlowCtrl.Checked = true;
                     }
@@ -897,7 +897,7 @@ namespace Configurator
 
                     // These phrases, spelling included, must match the save handler exactly, or the
                     // box loads unchecked.
-                    if (hexf.ReadLine() == "ULOAD pin finction enabled")
+                    if (settingsFile.ReadLine() == "ULOAD pin finction enabled")
                     {
                         cbULoad.Checked = true;
                     }
@@ -906,7 +906,7 @@ namespace Configurator
                         cbULoad.Checked = false;
                     }
 
-                    if(hexf.ReadLine() == "SSPND pin finction enabled")
+                    if(settingsFile.ReadLine() == "SSPND pin finction enabled")
                     {
                         cbSSPND.Checked = true;
                     }
@@ -915,7 +915,7 @@ namespace Configurator
                         cbSSPND.Checked = false;
                     }
 
-                    if (hexf.ReadLine() == "UPOL pin finction enabled")
+                    if (settingsFile.ReadLine() == "UPOL pin finction enabled")
                     {
                         cbInvert.Checked = true;
                     }
@@ -924,24 +924,24 @@ namespace Configurator
                         cbInvert.Checked = false;
                     }
                 
-                    ManufacturerString.Text = hexf.ReadLine();
-                    ProductString.Text = hexf.ReadLine();
+                    ManufacturerString.Text = settingsFile.ReadLine();
+                    ProductString.Text = settingsFile.ReadLine();
                 }
             }
 		}
 
 		private void fileSaveToolStripMenuItem_Click(object sender, System.EventArgs e)
 		{
-            if(HexFileName == null)
+            if(SettingsFileName == null)
             {
                 fileSaveAsToolStripMenuItem_Click(sender, e);
             }
 
             // This is tested again because the Save As call above may have set the file name. If
             // that dialog was cancelled, nothing is written.
-            if(HexFileName != null)
+            if(SettingsFileName != null)
             {
-                StreamWriter sw = File.CreateText(HexFileName);
+                StreamWriter sw = File.CreateText(SettingsFileName);
                 sw.WriteLine(lbUsingVID.Text);
                 sw.WriteLine(lbUsingPID.Text);
                 sw.WriteLine(VendorID.Text);
@@ -1016,7 +1016,7 @@ namespace Configurator
 
             if(this.saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
-               HexFileName = saveFileDialog1.FileName;
+               SettingsFileName = saveFileDialog1.FileName;
                // This calls back into the save handler, which now finds a name and writes the
                // file.
                fileSaveToolStripMenuItem_Click(sender, e);
