@@ -21,12 +21,12 @@ namespace Configurator
 		// 2 blink 100 ms, 3 blink 200 ms), [4] CTS/RTS, [5] USBCFG, [6] Suspend, [7] UPOL (1 when
 		// enabled), [8..11] baud rate, least significant byte first.
 
-		private bool SendDeviceString1(object sender, System.EventArgs e)
+		private bool SendManufacturerString(object sender, System.EventArgs e)
 		{
 			return SendString(CmdSetManufacturer, ManufacturerString.Text);
 		}
 
-		private bool SendDeviceString2(object sender, System.EventArgs e)
+		private bool SendProductString(object sender, System.EventArgs e)
 		{
 			return SendString(CmdSetProduct, ProductString.Text);
 		}

@@ -692,11 +692,11 @@ namespace Configurator
 			// Only the manufacturer string write decides whether the rest runs; the results of the
 			// later steps are not checked here. DoEvents lets the list box repaint between the
 			// blocking writes.
-			if(SendDeviceString1(sender, e))
+			if(SendManufacturerString(sender, e))
 			{
                 lbProgress.Items.Add("Writing Product String Descriptor");
                 Application.DoEvents();
-                SendDeviceString2(sender, e);
+                SendProductString(sender, e);
 
                 Application.DoEvents();
                 lbProgress.Items.Add("Writing Configurations");
@@ -1091,12 +1091,12 @@ namespace Configurator
 
 		private void btnSetMfrString_Click(object sender, System.EventArgs e)
 		{
-            SendDeviceString1(sender, e);
+            SendManufacturerString(sender, e);
 		}
 
 		private void btnSetProdString_Click(object sender, System.EventArgs e)
 		{
-            SendDeviceString2(sender, e);
+            SendProductString(sender, e);
         }
 
 		private uint ToDec(string text)
