@@ -788,14 +788,11 @@ namespace Configurator
             i = 0;  //the starting point of the string
             if (S.Length > 0)
             {
-                if (0 < S.Length)
+                while (S[i] == ' ')//Skip the spaces
                 {
-                    while (S[i] == ' ')//Skip the spaces
-                    {
-                        i++;
-                        if (i >= S.Length) break;
+                    i++;
+                    if (i >= S.Length) break;
 
-                    }
                 }
                 if (S[i] == '0' && i + 1 < S.Length && (S[i + 1] == 'X' || S[i + 1] == 'x'))  // it is hexadecimal with "0x",or "0X"
                 {
@@ -808,7 +805,7 @@ namespace Configurator
                         i++;
                     }
                 }
-                else result = (uint)System.Convert.ToUInt16(S);
+                else result = System.Convert.ToUInt16(S);
             }
             return result;
         }
@@ -1111,7 +1108,7 @@ namespace Configurator
 				accum = accum * 10;
                 if ((text[pos] >= '0') && (text[pos] <= '9'))
                 {
-                    accum = ((uint)text[pos]) + accum - '0';
+                    accum = text[pos] + accum - '0';
                 }
 			}
             return accum;
@@ -1168,7 +1165,7 @@ namespace Configurator
 				{
 					text = text + "0";
 				}
-				mask = (byte)(mask / (byte)2);
+				mask = (byte)(mask / 2);
 			}
 			return text;
 		}
